@@ -11,7 +11,7 @@ namespace TELBELIA.API
   /// </summary>
   public static class KDCAPIClient
   {
-    public const string ApiUrl = "https://api.service.example";
+    public static string ApiUrl = "https://api.service.example";
 
     private const int MaxAuthorizationAttempts = 2;
     private static readonly JavaScriptSerializer serializer_ = new JavaScriptSerializer();
