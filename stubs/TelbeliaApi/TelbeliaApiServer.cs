@@ -81,15 +81,15 @@ namespace TelbeliaApi
     private int Answer(HttpListenerRequest request, out string body)
     {
       string route = request.Url.AbsolutePath;
-      body = null;
+      string sent;
       using (StreamReader reader = new StreamReader(request.InputStream, Encoding.UTF8))
-        body = reader.ReadToEnd();
+        sent = reader.ReadToEnd();
+      body = null;
 
       if (request.HttpMethod == "POST" && route == "/user/authenticate")
       {
-        Dictionary<string, object> credentials = serializer_.Deserialize<Dictionary<string, object>>(body);
+        Dictionary<string, object> credentials = serializer_.Deserialize<Dictionary<string, object>>(sent);
         object login, password;
-        body = null;
         if (credentials == null || !credentials.TryGetValue("login", out login) || !credentials.TryGetValue("password", out password)
             || !login_.Equals(login) || !password_.Equals(password))
           return 401;
@@ -102,27 +102,14 @@ namespace TelbeliaApi
 
       string authorization = request.Headers["Authorization"];
       if (authorization == null || !authorization.StartsWith("Bearer ") || !tokens_.Contains(authorization.Substring(7)))
-      {
-        body = null;
         return 401;
-      }
 
       if (request.HttpMethod == "POST")
-      {
-        stored_[route] = body;
-        return 200;
-      }
-
-      string found;
-      if (!stored_.TryGetValue(route, out found))
-      {
-        body = null;
+        body = stored_[route] = sent;
+      else if (!stored_.TryGetValue(route, out body))
         return 404;
-      }
-
-      if (request.HttpMethod == "DELETE")
+      else if (request.HttpMethod == "DELETE")
         stored_.Remove(route);
-      body = found;
       return 200;
     }
   }
