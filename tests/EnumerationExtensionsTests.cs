@@ -12,6 +12,11 @@ namespace Tests
     Dark = 2
   }
 
+  public enum Level : byte
+  {
+    Low = 1
+  }
+
   public class EnumerationExtensionsTests
   {
     [Fact]
@@ -21,6 +26,8 @@ namespace Tests
       Assert.Equal(Shade.Dark, "2".ToEnumNullable<Shade>());
       Assert.Null("".ToEnumNullable<Shade>());
       Assert.Null("99".ToEnumNullable<Shade>());
+      Assert.Equal(Level.Low, "1".ToEnumNullable<Level>());
+      Assert.Null("300".ToEnumNullable<Level>());
 
       Assert.Equal((Shade)99, "99".ToEnum<Shade>());
       Assert.Throws<ArgumentException>(() => "Grey".ToEnum<Shade>());

@@ -22,7 +22,7 @@ namespace Common.Extensions
       int intValue;
       // Numeric text is accepted only if the number is defined. "99" on an enum without 99 goes on
       // to the name check and gives null.
-      if (Int32.TryParse(value, out intValue) && Enum.IsDefined(typeof(TEnumType), intValue))
+      if (Int32.TryParse(value, out intValue) && Enum.GetValues(typeof(TEnumType)).Cast<object>().Any(v => Convert.ToDecimal(v) == intValue))
         return (TEnumType)Enum.Parse(typeof(TEnumType), value);
 
       // A name must match exactly, including case; comma-separated flag combinations are not

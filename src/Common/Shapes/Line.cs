@@ -176,6 +176,7 @@ namespace Common.Shapes
       pth.AddPolygon(pp.ToArray());
 
       Region = new Region(pth);
+      pth.Dispose();
     }
 
     protected override void Dispose(bool disposing)
