@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using System.Linq;
 using System.Windows.Forms;
 
 namespace Common.Shapes
@@ -140,8 +139,8 @@ namespace Common.Shapes
       // passes through each end.
       if (RoundAngle != 0)
       {
-        points.Insert(1,new PointF(edge1_.X, edge1_.Y));
-        points.Insert(points.Count-1, new PointF(edge2_.X, edge2_.Y));
+        points.Insert(1, edge1_);
+        points.Insert(points.Count-1, edge2_);
       }
 
       float left = edge1_.X, right = edge1_.X, top = edge1_.Y, bottom = edge1_.Y;
@@ -163,20 +162,20 @@ namespace Common.Shapes
       Left = (int)left;
       Top = (int)top;
 
-      GraphicsPath pth = new GraphicsPath(FillMode.Winding);
-      var pp = points.ToArray();
-      for (int i = 0; i < pp.Length; i++)
+      GraphicsPath path = new GraphicsPath(FillMode.Winding);
+      var polygon = points.ToArray();
+      for (int i = 0; i < polygon.Length; i++)
       {
         // Region is relative to the control origin, so the points are shifted by the bounding
         // box's top-left.
-        pp[i].X -= left;
-        pp[i].Y -= top;
+        polygon[i].X -= left;
+        polygon[i].Y -= top;
       }
 
-      pth.AddPolygon(pp.ToArray());
+      path.AddPolygon(polygon);
 
-      Region = new Region(pth);
-      pth.Dispose();
+      Region = new Region(path);
+      path.Dispose();
     }
 
     protected override void Dispose(bool disposing)
