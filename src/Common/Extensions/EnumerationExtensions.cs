@@ -73,7 +73,7 @@ namespace Common.Extensions
         object[] attributes = field == null ? null : field.GetCustomAttributes(typeof(DescriptionAttribute), false);
         result = ((attributes != null) && attributes.Any()) ? ((DescriptionAttribute)attributes[0]).Description : e.ToString();
 
-        EnumDescriptionStorage[e.GetType()][e] = result;
+        storage[e] = result;
       }
 
       return result;
