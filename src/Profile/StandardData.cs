@@ -21,7 +21,7 @@ namespace Profile
   /// </summary>
   public interface IDateToItem : IDateItem
   {
-    DTime DateTo { get; set; }
+    DateTime DateTo { get; set; }
   }
 
   public interface IIdItem
